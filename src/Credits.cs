@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class Credits : MonoBehaviour
+{
+    JoystickInput j;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        j = new JoystickInput(1);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Only controller 1's A button returns to scene 0.
+        if (Input.GetKeyDown(j.A))
+        {
+            SceneManager.LoadScene(0);
+        }
+    }
+}
