@@ -1,0 +1,8 @@
+public enum SFX
+{
+  Damage,
+  MobSlap,
+  Recharge,
+  TapeSlap,
+  TapeTear,
+}
