@@ -38,6 +38,7 @@ static class Program
                 Console.WriteLine($"== {SceneManager.GetActiveScene().name}, {Time.time:0.00} s");
                 foreach (var root in SceneManager.GetActiveScene().GetRootGameObjects())
                     Print(root);
+                Console.WriteLine();
             }
             else if (words[0] != "")
                 Console.WriteLine("commands: press KEY, axis NAME VALUE, wait SECONDS");

@@ -262,7 +262,11 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1;
 
-        public void PlayOneShot(AudioClip clip) => Console.WriteLine("sound: " + clip.name);
+        public void PlayOneShot(AudioClip clip)
+        {
+            if (this)
+                Console.WriteLine("sound: " + clip.name);
+        }
         public void Play() => Console.WriteLine("play: " + clip.name);
         public void Pause() => Console.WriteLine("pause: " + clip.name);
     }
