@@ -15,10 +15,8 @@ public abstract class MenuUi : MonoBehaviour
     Select(0);
   }
 
-  /// <summary>
-  /// A stick push past 0.5 counts once, until the stick comes back; up is positive and moves to
-  /// the entry before, wrapping.
-  /// </summary>
+  // A stick push past 0.5 counts once, until the stick comes back; up is positive and moves to
+  // the entry before, wrapping.
   void Update()
   {
     float vertical = Input.GetAxisRaw(joystick.SLV);

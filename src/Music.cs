@@ -22,9 +22,7 @@ public class Music : MonoBehaviour
     StartCoroutine(FadeOut(seconds));
   }
 
-  /// <summary>
-  /// Counts real seconds, since Pause is called while the time scale is 0.
-  /// </summary>
+  // Counts real seconds, since Pause is called while the time scale is 0.
   IEnumerator FadeOut(float seconds)
   {
     float startVolume = audioSource.volume;
