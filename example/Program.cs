@@ -97,6 +97,10 @@ static class Program
     static Dictionary<string, (float, string)> Clips(params (string name, float length, string end)[] clips) =>
         clips.ToDictionary(c => c.name, c => (c.length, c.end));
 
+    // Lower on the floor draws on top: the sorting order is -10 y, floored.
+    static void SortByHeight(GameObject g) =>
+        Add<AutomaticLayerOrdering>(g, ("tracker", g.transform), ("coordinateToTrack", 1), ("invertAxis", true), ("precision", 1));
+
     static GameObject Panel(string name, string text)
     {
         var panel = Obj(name);
@@ -163,7 +167,7 @@ static class Program
             Add<Rigidbody2D>(player);
             Add<CircleCollider2D>(player);
             Add<SpriteRenderer>(player);
-            Add<AutomaticLayerOrdering>(player, ("tracker", player.transform), ("coordinateToTrack", 1), ("invertAxis", true), ("precision", 1));
+            SortByHeight(player);
             Add<FlexBoyController>(player, ("speed", 2.5f), ("playerIndex", i), ("slapKey", i == 1 ? KeyCode.Space : KeyCode.Return),
                 ("ShoutBubble", bubble), ("ammoPopUpAnimator", popUp.GetComponent<Animator>()));
             var ammo = Obj("Ammo" + i, i == 1 ? -4 : 4, -4);
@@ -177,7 +181,7 @@ static class Program
         banana.tag = "BananaBoy";
         Add<Animator>(banana, ("clips", Clips(("Taped", 1f, null))));
         Add<SpriteRenderer>(banana);
-        Add<AutomaticLayerOrdering>(banana, ("tracker", banana.transform), ("coordinateToTrack", 1), ("invertAxis", true), ("precision", 1));
+        SortByHeight(banana);
         Add<CircleCollider2D>(banana, ("isTrigger", true));
         Add<Seeker>(banana);
         Add<BananaAI>(banana);

@@ -29,7 +29,7 @@ namespace UnityEngine
             Time.unscaledDeltaTime = seconds;
             Time.deltaTime = seconds * Time.timeScale;
             now += Time.deltaTime;
-            foreach (var m in Behaviours())
+            foreach (var m in Components<MonoBehaviour>())
                 if (m && m.enabled && m.awoken && !m.started && m.gameObject.activeInHierarchy)
                 {
                     m.started = true;
@@ -49,7 +49,7 @@ namespace UnityEngine
                     routines.Remove(r);
                     Run(r.owner, r.routine);
                 }
-            foreach (var a in All().SelectMany(g => g.components.OfType<Animator>()).ToList())
+            foreach (var a in Components<Animator>())
                 if (a && a.enabled)
                     a.Advance(Time.deltaTime);
             foreach (var d in doomed.ToList())
@@ -107,11 +107,11 @@ namespace UnityEngine
             return list;
         }
 
-        static List<MonoBehaviour> Behaviours() => All().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+        static List<T> Components<T>() => All().SelectMany(g => g.components.OfType<T>()).ToList();
 
         static void Message(string name)
         {
-            foreach (var m in Behaviours())
+            foreach (var m in Components<MonoBehaviour>())
                 if (m && m.enabled && m.started && m.gameObject.activeInHierarchy)
                     Send(m, name);
         }
@@ -211,9 +211,9 @@ namespace UnityEngine
 
         static void Physics()
         {
-            foreach (var body in All().SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList())
+            foreach (var body in Components<Rigidbody2D>())
                 body.transform.position += (Vector3)body.velocity * Time.fixedDeltaTime;
-            var colliders = All().SelectMany(g => g.components.OfType<CircleCollider2D>()).Where(c => c.enabled).ToList();
+            var colliders = Components<CircleCollider2D>().Where(c => c.enabled).ToList();
             var overlaps = new HashSet<(CircleCollider2D, CircleCollider2D)>();
             foreach (var a in colliders)
                 foreach (var b in colliders)
