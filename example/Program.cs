@@ -188,8 +188,11 @@ static class Program
         Add<BananaBoyController>(banana, ("tapedAnimator", Add<Animator>(Obj("BananaTape", parent: banana))));
         var particle = GameObject.Prefab("SpawnParticle");
         Add<SpriteRenderer>(particle);
-        var spawner = Obj("Spawner", 4, 3);
-        Add<BananaBoySpawner>(spawner, ("timer", 3f), ("bananaBoyPrefab", banana), ("spawnParticlePrefab", particle), ("particlePointer", spawner.transform));
+        foreach (var (x, timer) in new[] { (4f, 3f), (-4f, 8f) })
+        {
+            var spawner = Obj("Spawner", x, 3);
+            Add<BananaBoySpawner>(spawner, ("timer", timer), ("bananaBoyPrefab", banana), ("spawnParticlePrefab", particle), ("particlePointer", spawner.transform));
+        }
 
         Add<FloodController>(Obj("Flood"), ("baseMask", Add<SpriteMask>(Obj("BaseMask"))),
             ("midMask", Add<SpriteMask>(Obj("MidMask"))), ("deepMask", Add<SpriteMask>(Obj("DeepMask"))));

@@ -46,11 +46,12 @@ public class BananaBoyController : MonoBehaviour
     }
 
     /// <summary>
-    /// Polls the director every 0.2 seconds until a taped hole is free to claim.
+    /// Polls the director every 0.2 seconds until a taped hole is free to claim or this creature is
+    /// taped.
     /// </summary>
     IEnumerator GetTarget()
     {
-        while (currentTarget == null) // While we don't have a current target, get one
+        while (currentTarget == null && !taped) // While we don't have a current target, get one
         {
             currentTarget = BananaDirector.GetTarget(); // Ask for a target
             if (currentTarget != null) // If we could retrieve one

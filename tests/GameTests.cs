@@ -114,6 +114,10 @@ public class GameTests
         Assert.DoesNotContain("TapeTear", slapped);
         Assert.Contains("Taped", Lines(slapped, "BananaTape").Last());
         Assert.Contains("\"iii\"", Lines(slapped, "Ammo1").Last());
+
+        // Slapped on its way back, it claims no hole: the second banana boy tears the retaped one.
+        var slappedGoingBack = Play(Level1 + TapeSmallHole + "wait 5\npress space\nwait .5\nwait 2.5");
+        Assert.Equal(2, Regex.Matches(slappedGoingBack, "sound: TapeTear").Count);
     }
 
     [Fact]
