@@ -23,6 +23,8 @@ public class BananaAI : MonoBehaviour
     public virtual void StartPathTowards(Vector3 targetPosition)
     {
         _currentTarget = targetPosition;
+        // The old path must not reach its end while the new one is computed.
+        _reachedEndOfPath = true;
         _seeker.StartPath(transform.position, targetPosition, OnPathComplete);
     }
 
@@ -68,7 +70,7 @@ public class BananaAI : MonoBehaviour
     }
 
     /// <summary>
-    /// Failed paths are ignored and the previous path stays in use.
+    /// Failed paths are ignored and the previous path stays, already ended.
     /// </summary>
     public void OnPathComplete(Path p)
     {

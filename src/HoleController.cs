@@ -22,6 +22,7 @@ public class HoleController : MonoBehaviour
   private Animator _tapedAnimator;
   private bool started;
   private int semiTaped = 0;
+  private int bigSlaps;
   public TapedEvent TapedEvent = new TapedEvent();
   protected Animator _anim;
   protected SpriteRenderer _spriteRenderer;
@@ -74,9 +75,12 @@ public class HoleController : MonoBehaviour
       // Opens a bigCooldown window for the other player; the same player slapping again restarts
       // the window without closing the hole.
       semiTaped = player.PlayerIndex;
+      int slap = ++bigSlaps;
       player.DecreaseAmmo(); //Check for playerAmmo
       _tapedAnimator.SetBool("Semitaped", true);
       yield return new WaitForSeconds(bigCooldown);
+      if (slap != bigSlaps)
+        yield break;
       _tapedAnimator.SetBool("Semitaped", false);
       semiTaped = 0;
       AudioManager.PlaySound(SFX.TapeSlap);
