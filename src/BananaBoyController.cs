@@ -93,14 +93,14 @@ public class BananaBoyController : MonoBehaviour
 
     public virtual void Move()
     {
-        var t = enemyAI.GetDirection();
+        var direction = enemyAI.GetDirection();
         // A zero direction means no path yet or the path is finished, so the animation values are
         // left unchanged.
-        if (t == Vector3.zero) return;
-        vertical = t.y;
-        horizontal = t.x;
+        if (direction == Vector3.zero) return;
+        vertical = direction.y;
+        horizontal = direction.x;
         SetMovementAnimation();
-        transform.position += t * speed * Time.deltaTime;
+        transform.position += direction * speed * Time.deltaTime;
 
     }
 

@@ -3,19 +3,19 @@ using UnityEngine.SceneManagement;
 
 public class Credits : MonoBehaviour
 {
-    JoystickInput j;
+    JoystickInput joystickInput;
 
     // Start is called before the first frame update
     void Start()
     {
-        j = new JoystickInput(1);
+        joystickInput = new JoystickInput(1);
     }
 
     // Update is called once per frame
     void Update()
     {
         // Only controller 1's A button returns to scene 0.
-        if (Input.GetKeyDown(j.A))
+        if (Input.GetKeyDown(joystickInput.A))
         {
             SceneManager.LoadScene(0);
         }
