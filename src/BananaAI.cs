@@ -65,8 +65,7 @@ public class BananaAI : MonoBehaviour
         }
         if (_reachedEndOfPath)
             return Vector3.zero;
-        var dir = (path.vectorPath[_currentWaypoint] - transform.position).normalized;
-        return dir;
+        return (path.vectorPath[_currentWaypoint] - transform.position).normalized;
     }
 
     /// <summary>

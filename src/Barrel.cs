@@ -12,7 +12,7 @@ public class Barrel : MonoBehaviour
     void Start()
     {
         animator = GetComponent<Animator>();
-        holes = GetComponentsInChildren<HoleController>().ToList<HoleController>();
+        holes = GetComponentsInChildren<HoleController>().ToList();
         BattleController.Instance.StartBattle.AddListener(Started);
 
     }
