@@ -116,7 +116,7 @@ public class GameTests
         Assert.Contains("\"iii\"", Lines(slapped, "Ammo1").Last());
 
         // Slapped on its way back, it claims no hole: the second banana boy tears the retaped one.
-        var slappedGoingBack = Play(Level1 + TapeSmallHole + "wait 5\npress space\nwait .5\nwait 2.5");
+        var slappedGoingBack = Play(Level1 + TapeSmallHole + "wait 5\npress space\nwait 3");
         Assert.Equal(2, Regex.Matches(slappedGoingBack, "sound: TapeTear").Count);
     }
 
